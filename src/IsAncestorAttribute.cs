@@ -1,0 +1,11 @@
+namespace UITestingFramework
+{
+   using System;
+
+   /// <summary>
+   /// Marker attribute with no members.
+   /// </summary>
+   public class IsAncestorAttribute : Attribute
+   {
+   }
+}
