@@ -41,7 +41,7 @@ namespace UITestingFramework
       {
          _Entries = new CaseEventLogEntryCollection();
          // Ties the collection's Added event to this log's EntryAdded; the deserialization
-         // constructor does not do this, so a loaded log raises no EntryAdded.
+         // constructor does the same for a loaded log.
          _Entries.Added += new CaseEventLogEntryAddedDelegate(this.EntryAddedHandler);
       }
 
@@ -90,6 +90,7 @@ namespace UITestingFramework
       {
          _Entries = (CaseEventLogEntryCollection)aInfo.GetValue("_Entries",
             typeof(CaseEventLogEntryCollection));
+         _Entries.Added += new CaseEventLogEntryAddedDelegate(this.EntryAddedHandler);
       }
       public void GetObjectData(SerializationInfo aInfo,
          StreamingContext aContext)

@@ -16,7 +16,7 @@ namespace UITestingFramework {
         for (int lCounter = 0; lResult && (lCounter < lEntries2.Count); lCounter++) {
           CaseEventLogEntry lEntry1 = lEntries1[lCounter];
           CaseEventLogEntry lEntry2 = lEntries2[lCounter];
-          lResult = MatchMaker.Match(lEntry1, lEntry2);
+          lResult = MatchMaker.Match(lEntry1, lEntry1, lEntry2, MatchLog);
         }
         MatchLog.Complete("CaseEventLog", Object1);
       } else {

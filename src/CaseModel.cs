@@ -29,13 +29,13 @@ namespace UITestingFramework {
     #endregion
     #region Private methods
     /// <summary>
-    /// Turns an attribute into its display name, e.g. FailedAttribute gives "Failed". Replace
-    /// removes every occurrence of "Attribute" in the name, not only the trailing one.
+    /// Turns an attribute into its display name, e.g. FailedAttribute gives "Failed". Only the
+    /// trailing "Attribute" is removed, so TextToAttribute leads back to the type name.
     /// </summary>
     public static string AttributeToText(Attribute aAttribute) {
       string lResult = aAttribute.GetType().Name;
       if (lResult.EndsWith("Attribute")) {
-        lResult = lResult.Replace("Attribute", "");
+        lResult = lResult.Substring(0, lResult.Length - "Attribute".Length);
       }
       return lResult;
     }
@@ -151,6 +151,8 @@ namespace UITestingFramework {
     /// </summary>
     public void Initialize(StringCollection aCaseAssemblyNames, string aPath) {
       _Path = aPath;
+      // Reset, like _LoadedTypes below, because Initialize may run again on the same instance.
+      _DataSet.Reset();
       string lFullFileName = System.IO.Path.Combine(_Path, CasesFileName);
       // If the path exists.
       if (File.Exists(lFullFileName)) {

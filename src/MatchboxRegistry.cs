@@ -15,6 +15,8 @@ namespace UITestingFramework
 		static MatchboxRegistry()
 		{
 			_MatchSticks = new MatchStickRegistrationCollection();
+			Register( typeof(IText), typeof(TextMatchStick) );
+			Register( typeof(ICaseEventLogEntryCollection), typeof(CaseEventLogEntryCollectionMatchStick) );
 		}
 
 		/// <summary>
