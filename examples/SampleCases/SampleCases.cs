@@ -22,21 +22,36 @@ namespace SampleCases
    /// </summary>
    public class SampleForm : Form
    {
-      public TextBox TextBox = new TextBox();
-      public Panel[] Panels = new Panel[16];
-      public CaseEventLog EventLog;
+      private TextBox _TextBox = new TextBox();
+      private Panel[] _Panels = new Panel[16];
+      private CaseEventLog _EventLog;
 
       public SampleForm(CaseEventLog aEventLog)
       {
-         EventLog = aEventLog;
+         _EventLog = aEventLog;
          Text = "Sample";
-         TextBox.Parent = this;
-         for (int i = 0; i < Panels.Length; i++)
+         _TextBox.Parent = this;
+         for (int i = 0; i < _Panels.Length; i++)
          {
-            Panels[i] = new Panel();
-            Panels[i].Parent = this;
-            Panels[i].SetBounds(20 * (i % 4), 25 + 20 * (i / 4), 20, 20);
+            _Panels[i] = new Panel();
+            _Panels[i].Parent = this;
+            _Panels[i].SetBounds(20 * (i % 4), 25 + 20 * (i / 4), 20, 20);
          }
+      }
+
+      public TextBox TextBox
+      {
+         get { return _TextBox; }
+      }
+
+      public Panel[] Panels
+      {
+         get { return _Panels; }
+      }
+
+      public CaseEventLog EventLog
+      {
+         get { return _EventLog; }
       }
    }
 
