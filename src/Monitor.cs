@@ -21,6 +21,7 @@ namespace UITestingFramework {
     private Label _MatchLogLabel;
     private Label _LiveSampler;
     private Label _MasterSampler;
+    private IShutDown _IShutDown;
     #endregion
 
     #region Constructor
@@ -28,7 +29,9 @@ namespace UITestingFramework {
     /// The window fills the left half of the working area at full height.
     /// </summary>
     public Monitor(IShutDown aIShutDown) {
+      _IShutDown = aIShutDown;
       _Form = new Form();
+      _Form.Closed += new System.EventHandler(FormClosedHandler);
       _Form.Text = string.Format(DefaultFormText, "none");
       Size lScreenSize = SystemInformation.WorkingArea.Size;
       _Form.StartPosition = FormStartPosition.Manual;
@@ -159,6 +162,10 @@ namespace UITestingFramework {
     #endregion
 
     #region Events
+    private void FormClosedHandler(object aSender, EventArgs ea) {
+      _IShutDown.ShutDown();
+    }
+
     private void MatchLogListBoxSelectedIndexChangedHandler(object aSender, EventArgs ea) {
       _CaseSampleViewer.Colors = null;
       _MasterSampleViewer.Colors = null;

@@ -321,7 +321,8 @@ public class CaseListTests
          }
          else if (aShutDown)
          {
-            ((IShutDown)lController).ShutDown();
+            lController.Monitor.Form.Show();
+            lController.Monitor.Form.Close();
          }
          else
          {
