@@ -112,7 +112,11 @@ namespace UITestingFramework
             TriggerCaseClosed();
             _Closed = true;
             TearDown();
-            _MatchLog.Entries.Clear();
+            // No log yet when Setup or Test threw during the first Go.
+            if (_MatchLog != null)
+            {
+               _MatchLog.Entries.Clear();
+            }
             _State.TestObject = null;
          }
       }

@@ -229,14 +229,15 @@ namespace UITestingFramework {
 				_Categories2.Enabled = true;
 				_Categories3.Enabled = false;
 
+				// The flag keeps the level 2 and 3 handlers from storing the emptied selections.
+				_InitializingCategories = true;
 				PopulateCategory(_Categories2, CaseFoundation.CaseModel.FilterCategories(category1));
 
 				_Categories3.Items.Clear();
 
-				// These programmatic changes raise the level 2 and 3 handlers again; those
-				// handlers then look up empty selections.
 				_Categories2.SelectedIndex = -1;
 				_Categories3.SelectedIndex = -1;
+				_InitializingCategories = false;
 				Filter();
 				TriggerFiltered();
 			}
@@ -250,9 +251,11 @@ namespace UITestingFramework {
 
 				// Category 3 is refilled from both earlier choices and its selection is cleared.
 				_Categories3.Enabled = true;
+				_InitializingCategories = true;
 				PopulateCategory(_Categories3, CaseFoundation.CaseModel.FilterCategories(category1, category2));
 
 				_Categories3.SelectedIndex = -1;
+				_InitializingCategories = false;
 				Filter();
 				TriggerFiltered();
 			}

@@ -23,7 +23,7 @@ namespace UITestingFramework
 				int lIndex = Array.IndexOf( lDelegates, aNewDelegate );
 				if (lIndex != -1)
 				{	
-					throw new Exception( typeof(Delegator).FullName + string.Format( ".Add(): {0} already in delegate list.", aNewDelegate.Target.GetType().Name ) );
+					throw new Exception( typeof(Delegator).FullName + string.Format( ".Add(): {0} already in delegate list.", (aNewDelegate.Target != null ? aNewDelegate.Target.GetType() : aNewDelegate.Method.DeclaringType).Name ) );
 				}
 			}
 			return Delegate.Combine( aEventDelegate, aNewDelegate );
@@ -41,7 +41,7 @@ namespace UITestingFramework
 				int lIndex = Array.IndexOf( lDelegates, aNewDelegate );
 				if (lIndex == -1)
 				{	
-					throw new Exception( typeof(Delegator).FullName + string.Format( ".Remove(): {0} not in delegate list.", aNewDelegate.Target.GetType().Name ) );
+					throw new Exception( typeof(Delegator).FullName + string.Format( ".Remove(): {0} not in delegate list.", (aNewDelegate.Target != null ? aNewDelegate.Target.GetType() : aNewDelegate.Method.DeclaringType).Name ) );
 				}
 			}
 			return Delegate.Remove( aEventDelegate, aNewDelegate );

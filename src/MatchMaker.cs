@@ -40,10 +40,15 @@ namespace UITestingFramework
 		public static bool Match( object aObject1, object aObject2, MatchLog aMatchLog, Type aPropertyValueTypeFilter )
 			{
 			_PropertyValueTypeFilter = aPropertyValueTypeFilter;
-			Matchbox lMatchbox = MatchboxRegistry.CreateMatchbox( aObject1.GetType() );
-			bool lResult = lMatchbox.Matches( aObject1, aObject1, aObject2, aMatchLog );
-			_PropertyValueTypeFilter = null;
-			return lResult;
+			try
+			{
+				Matchbox lMatchbox = MatchboxRegistry.CreateMatchbox( aObject1.GetType() );
+				return lMatchbox.Matches( aObject1, aObject1, aObject2, aMatchLog );
+			}
+			finally
+			{
+				_PropertyValueTypeFilter = null;
+			}
 			}
 
 		public static Type PropertyValueTypeFilter { get { return _PropertyValueTypeFilter; } }

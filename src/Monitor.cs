@@ -146,14 +146,17 @@ namespace UITestingFramework {
         Font lFont = new Font("Tahoma", 8);
         lGraphics.FillRectangle(Brushes.White, lBounds);
         lGraphics.FillRectangle(lStatusBrush, lBounds);
+        lStatusBrush.Dispose();
         if (lEntry.Highlight) {
           lStatusBrush = new SolidBrush(Color.FromArgb(24, Color.Navy));
           lGraphics.FillRectangle(lStatusBrush, lBounds);
+          lStatusBrush.Dispose();
         }
         Rectangle lTextBounds = lBounds;
         // Each indent level shifts the text 10 px, e.g. level 3 gives a 30 px offset.
         lTextBounds.Offset(10 * lEntry.Indent, 0);
         lGraphics.DrawString(lEntry.Summary, lFont, Brushes.Black, lTextBounds);
+        lFont.Dispose();
         if (ea.Index == _MatchLogListBox.SelectedIndex) {
           lGraphics.DrawRectangle(Pens.DarkGreen, lBounds.Left, lBounds.Top, lBounds.Width - 1, lBounds.Height - 1);
         }

@@ -34,9 +34,10 @@ namespace UITestingFramework
          }
          catch (System.Security.SecurityException se)
          {
-            // Security exceptions are only logged to the console, so the output may be partial
-            // without the caller knowing.
+            // Security exceptions are logged to the console and passed on, so the caller knows
+            // the output is partial.
             Console.WriteLine("SecurityException : " + se.Message);
+            throw;
          }
          finally
          {
@@ -49,6 +50,13 @@ namespace UITestingFramework
       {
          if (aObject == null)
          {
+            return;
+         }
+
+         // A primitive or string reached here, e.g. as a collection item, is a value, not a block.
+         if (aObject.GetType().IsPrimitive || aObject is string)
+         {
+            _Writer.WriteLine(_Tabs + (aName.Length > 0 ? aName + " = " : "") + aObject);
             return;
          }
 

@@ -135,6 +135,7 @@ namespace UITestingFramework
 				} // switch
 
 				aGraphics.FillRectangle(brush, start.X, start.Y, aSquareSize, aSquareSize);
+				brush.Dispose();
 
 			} // for each of 4 samples
 

@@ -51,7 +51,7 @@ namespace UITestingFramework
 			string lName = this.GetType().Name;
 			int i = lName.IndexOf( "MatchStick" );
 			if (i != -1)
-				lName = lName.Substring( 0, i-1 );
+				lName = lName.Substring( 0, i );
 			return lName;
 		}
 

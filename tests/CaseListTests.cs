@@ -124,6 +124,36 @@ public class CaseListTests
       }
    }
 
+   private class SetupFailsCase : Case
+   {
+      public int TearDowns;
+
+      public override Type StateType
+      {
+         get { return typeof(CaseState); }
+      }
+
+      protected override void Setup()
+      {
+         throw new InvalidOperationException("No form");
+      }
+
+      protected override void TearDown()
+      {
+         TearDowns++;
+      }
+   }
+
+   [Fact]
+   public void CaseWhoseFirstRunThrewStillCloses()
+   {
+      SetupFailsCase lCase = new SetupFailsCase();
+      Assert.Throws<InvalidOperationException>(() => lCase.Go());
+      lCase.Close();
+      Assert.Equal(1, lCase.TearDowns);
+      Assert.Null(lCase.MatchLog);
+   }
+
    [Fact]
    public void CtrlSelectOnlySelectsTheRow()
    {

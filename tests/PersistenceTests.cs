@@ -52,6 +52,10 @@ public class PersistenceTests
          "}",
       }, File.ReadAllLines(lFileName));
       Assert.Null(ObjectPersistence.Read(lFileName, PersistenceFormat.PlainText));
+
+      // Strings and numbers in a collection are written as values.
+      ObjectPersistence.Write(new System.Collections.ArrayList { "Hello", 5 }, lFileName, PersistenceFormat.PlainText);
+      Assert.Equal(new[] { "System.Collections.ArrayList", "{", "  Hello", "  5", "}" }, File.ReadAllLines(lFileName));
       Assert.True(ObjectPersistence.IsSerializable(lLog));
       Assert.False(ObjectPersistence.IsSerializable(new Matchbox(typeof(CaseEventLog))));
    }
