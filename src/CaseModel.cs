@@ -44,8 +44,8 @@ namespace UITestingFramework {
     /// Reverse of AttributeToText: "Failed" gives "FailedAttribute", the type name the category
     /// lookups expect.
     /// </summary>
-    public static string TextToAttribute(string aAttribute) {
-      return aAttribute + "Attribute";
+    public static string TextToAttribute(string aText) {
+      return aText + "Attribute";
     }
     
     public CaseModel() {
@@ -85,14 +85,14 @@ namespace UITestingFramework {
           Type[] lCaseTypes = lCaseAssembly.GetTypes();
           foreach (Type lCaseType in lCaseTypes) {
             if (lCaseType.IsSubclassOf(typeof(Case))) {
-              bool maintain = false;
+              bool lIsAncestor = false;
               Attribute[] lAttributes = Attribute.GetCustomAttributes(lCaseType, false);
               foreach (Attribute lAttribute in lAttributes) {
                 if (lAttribute is IsAncestorAttribute) {
-                  maintain = true;
+                  lIsAncestor = true;
                 }
               }
-              if (!maintain) {
+              if (!lIsAncestor) {
                 // Every concrete case type needs a public parameterless constructor. Its stored
                 // status is read here, so the status table must already exist.
                 Case lCaseInstance = (Case)System.Activator.CreateInstance(lCaseType);

@@ -19,8 +19,8 @@ namespace UITestingFramework {
     private bool _ShowingCase;
     private Label _EventLogLabel;
     private Label _MatchLogLabel;
-    private Label _LiveSampler;
-    private Label _MasterSampler;
+    private Label _LiveSampleLabel;
+    private Label _MasterSampleLabel;
     private IShutDown _IShutDown;
     #endregion
 
@@ -68,21 +68,21 @@ namespace UITestingFramework {
       _MatchLogListBox.DrawMode = DrawMode.OwnerDrawFixed;
       _MatchLogListBox.DrawItem += new DrawItemEventHandler(MatchLogListBoxDrawItemHandler);
       _MatchLogListBox.SelectedIndexChanged += new EventHandler(MatchLogListBoxSelectedIndexChangedHandler);
-      _LiveSampler = new Label();
-      _LiveSampler.Parent = _Form;
-      _LiveSampler.Font = new Font("Tahoma", 8);
-      _LiveSampler.Text = "Live Sample";
-      _LiveSampler.ForeColor = SystemColors.ControlDarkDark;
-      _LiveSampler.AutoSize = true;
+      _LiveSampleLabel = new Label();
+      _LiveSampleLabel.Parent = _Form;
+      _LiveSampleLabel.Font = new Font("Tahoma", 8);
+      _LiveSampleLabel.Text = "Live Sample";
+      _LiveSampleLabel.ForeColor = SystemColors.ControlDarkDark;
+      _LiveSampleLabel.AutoSize = true;
       _CaseSampleViewer = new SampleViewer();
       _CaseSampleViewer.Parent = _Form;
       _CaseSampleViewer.Visible = true;
-      _MasterSampler = new Label();
-      _MasterSampler.Parent = _Form;
-      _MasterSampler.Font = new Font("Tahoma", 8);
-      _MasterSampler.Text = "Master Sample";
-      _MasterSampler.ForeColor = SystemColors.ControlDarkDark;
-      _MasterSampler.AutoSize = true;
+      _MasterSampleLabel = new Label();
+      _MasterSampleLabel.Parent = _Form;
+      _MasterSampleLabel.Font = new Font("Tahoma", 8);
+      _MasterSampleLabel.Text = "Master Sample";
+      _MasterSampleLabel.ForeColor = SystemColors.ControlDarkDark;
+      _MasterSampleLabel.AutoSize = true;
       _MasterSampleViewer = new SampleViewer();
       _MasterSampleViewer.Parent = _Form;
       _MasterSampleViewer.Visible = true;
@@ -107,7 +107,7 @@ namespace UITestingFramework {
       _MatchLogListBox.Width = _Form.ClientSize.Width;
       // Whatever height the event log, labels and viewers leave over goes to the match log, which
       // is the only control anchored to stretch vertically.
-      _MatchLogListBox.Height = _Form.ClientSize.Height - 195 - _MatchLogLabel.Bottom - _LiveSampler.Height - 4;
+      _MatchLogListBox.Height = _Form.ClientSize.Height - 195 - _MatchLogLabel.Bottom - _LiveSampleLabel.Height - 4;
       _MatchLogListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right | AnchorStyles.Left;
       _CaseSampleViewer.Top = _Form.ClientSize.Height - 200;
       _CaseSampleViewer.Size = new Size(_Form.ClientSize.Width / 2, 200);
@@ -116,12 +116,12 @@ namespace UITestingFramework {
       _MasterSampleViewer.Top = _CaseSampleViewer.Top;
       _MasterSampleViewer.Size = new Size(_Form.ClientSize.Width / 2, 200);
       _MasterSampleViewer.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-      _LiveSampler.Left = 4;
-      _LiveSampler.Top = _CaseSampleViewer.Top - _LiveSampler.Height;
-      _LiveSampler.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-      _MasterSampler.Left = _MasterSampleViewer.Left + 4;
-      _MasterSampler.Top = _LiveSampler.Top;
-      _MasterSampler.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+      _LiveSampleLabel.Left = 4;
+      _LiveSampleLabel.Top = _CaseSampleViewer.Top - _LiveSampleLabel.Height;
+      _LiveSampleLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+      _MasterSampleLabel.Left = _MasterSampleViewer.Left + 4;
+      _MasterSampleLabel.Top = _LiveSampleLabel.Top;
+      _MasterSampleLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
     }
     #endregion
 
@@ -172,8 +172,8 @@ namespace UITestingFramework {
     private void MatchLogListBoxSelectedIndexChangedHandler(object aSender, EventArgs ea) {
       _CaseSampleViewer.Colors = null;
       _MasterSampleViewer.Colors = null;
-      _LiveSampler.Text = "Live Sample";
-      _MasterSampler.Text = "Master Sample";
+      _LiveSampleLabel.Text = "Live Sample";
+      _MasterSampleLabel.Text = "Master Sample";
       // Skipped while ShowCase rebinds the list, since rebinding fires selection changes.
       if (!_ShowingCase) {
         MatchEntry lEntry = (MatchEntry)_MatchLogListBox.SelectedItem;
@@ -208,8 +208,8 @@ namespace UITestingFramework {
             }
           }
           if (lName != string.Empty) {
-            _LiveSampler.Text = string.Format("Live Sample [{0}]", lName);
-            _MasterSampler.Text = string.Format("Master Sample [{0}]", lName);
+            _LiveSampleLabel.Text = string.Format("Live Sample [{0}]", lName);
+            _MasterSampleLabel.Text = string.Format("Master Sample [{0}]", lName);
           }
           _Form.Refresh();
         }
