@@ -210,8 +210,7 @@ namespace UITestingFramework
             string s = this.GetType().Name;
             // Reads characters 4 to 7 of the class name as the number, e.g. "Case0012Login" gives
             // 12; names that do not fit this pattern throw.
-            int n = Convert.ToInt32(s.Substring(4, 4));
-            return n;
+            return Convert.ToInt32(s.Substring(4, 4));
          }
       }
 

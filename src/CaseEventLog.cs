@@ -53,7 +53,7 @@ namespace UITestingFramework
       public void UpdateCurrentSummary(string aNewSummary)
       {
          // Changes the newest entry; throws when the log is empty.
-         CaseEventLogEntry cele = (CaseEventLogEntry)_Entries[_Entries.Count - 1];
+         CaseEventLogEntry cele = _Entries[_Entries.Count - 1];
          cele.Summary = aNewSummary;
          TriggerEntryChanged(cele, _Entries.Count - 1);
       }

@@ -158,8 +158,7 @@ namespace UITestingFramework {
 			// The drop-downs hold display text, so the text is mapped back to an attribute name
 			// before the lookup.
 			string name = CaseModel.TextToAttribute(aAttributeName);
-			Attribute attribute = CaseFoundation.CaseModel.CaseCategories[name];
-			return attribute;
+			return CaseFoundation.CaseModel.CaseCategories[name];
 		}
 
 		/// <summary>

@@ -229,29 +229,27 @@ namespace UITestingFramework {
 		}
 
 		private void ehPopupMenuGenerateAllMasters(object aSender, EventArgs ea) {
-			int aStartingIndex = 0;
-			GenerateMasters(aStartingIndex);
+			GenerateMasters(0);
 		}
 
 		private void ehPopupMenuGenerateAllMastersFromHere(object aSender, EventArgs ea) {
-			int aStartingIndex = 0;
+			int startingIndex = 0;
 			if (_ListView.SelectedIndices.Count > 0) {
-				aStartingIndex = _ListView.SelectedIndices[0];
+				startingIndex = _ListView.SelectedIndices[0];
 			}
-			GenerateMasters(aStartingIndex);
+			GenerateMasters(startingIndex);
 		}
 
 		private void ehPopupMenuVerifyAll(object aSender, EventArgs ea) {
-			int aStartingIndex = 0;
-			Verify(aStartingIndex);
+			Verify(0);
 		}
 
 		private void ehPopupMenuVerifyAllFromHere(object aSender, EventArgs ea) {
-			int aStartingIndex = 0;
+			int startingIndex = 0;
 			if (_ListView.SelectedIndices.Count > 0) {
-				aStartingIndex = _ListView.SelectedIndices[0];
+				startingIndex = _ListView.SelectedIndices[0];
 			}
-			Verify(aStartingIndex);
+			Verify(startingIndex);
 		}
 
 		/// <summary>

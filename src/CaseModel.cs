@@ -232,8 +232,7 @@ namespace UITestingFramework {
     public CaseStatus ReadStatus(Case aCase) {
       DataRow lRow = FindRow(aCase);
       if (lRow != null) {
-        CaseStatus lResult = (CaseStatus)Convert.ToInt32(lRow["Status"]);
-        return lResult;
+        return (CaseStatus)Convert.ToInt32(lRow["Status"]);
       }
       return CaseStatus.NoMaster;
     }

@@ -58,7 +58,7 @@ namespace UITestingFramework
 		{
 			Matchbox lMatchbox = new Matchbox( aType );
 			Type[] lInterfaceTypes = aType.GetInterfaces();
-			ArrayList lInterfaces = new ArrayList( (ICollection)lInterfaceTypes );
+			ArrayList lInterfaces = new ArrayList( lInterfaceTypes );
 			lInterfaces.Add( aType );
 			foreach (MatchStickRegistration lRegistration in _MatchSticks)
 			{	

@@ -133,8 +133,7 @@ namespace UITestingFramework
                   }
                   else
                   {
-                     object val = fi.GetValue(aObject);
-                     WriteObject(fi.Name, val);
+                     WriteObject(fi.Name, fi.GetValue(aObject));
                   }
                }
             }
